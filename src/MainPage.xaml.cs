@@ -7,7 +7,6 @@ using Microsoft.Phone.Controls;
 using Microsoft.Devices.Sensors;
 using System.Windows.Threading;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Phone.Notification;
 using System.Windows.Input;
 using Microsoft.Xna.Framework;
 
