@@ -49,7 +49,9 @@ namespace System.Windows.Controls
         }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
+#pragma warning disable CS0067 // the phone's keyboard raises it; the stand-in phone types whole texts
         public event EventHandler<Input.TextCompositionEventArgs> TextInput;
+#pragma warning restore CS0067
 
         /// <summary>
         /// Takes the bound property's value from the DataContext, and follows that source's changes.
