@@ -142,9 +142,13 @@ namespace WindowsPhone
         void Wait(TimeSpan time)
         {
             TimeSpan end = Now + time;
-            while (!Ended && Timers.Count > 0 && Timers.Min(t => t.Due) <= end)
+            while (!Ended && Timers.Count > 0)
             {
                 DispatcherTimer next = Timers.MinBy(t => t.Due);
+                if (next.Due > end)
+                {
+                    break;
+                }
                 Now = next.Due;
                 next.OnTick();
                 RunQueue();
