@@ -66,13 +66,11 @@ namespace EzCompass
                 return _isStarted;
             }
             // compass must be non-null before setting this. Start may throw
-            // InvalidOperationException, which ellipse_Tap catches.
+            // InvalidOperationException, which ellipse_Tap catches; the flag then keeps its value.
             set
             {
                 if (_isStarted != value)
                 {
-                    _isStarted = value;
-
                     if (value == true)//如果是开始状态
                     {
                         compass.Start();
@@ -88,6 +86,8 @@ namespace EzCompass
                         //进入暂停指南针定向状态
                         VisualStateManager.GoToState(this, "Pause", true);
                     }
+
+                    _isStarted = value;
                 }
             }
         }
@@ -271,9 +271,11 @@ namespace EzCompass
                 // Map negative readings into range, e.g. -30 becomes 330. A reading of exactly 0
                 // becomes 360.
                 double heading = e.SensorReading.TrueHeading > 0 ? e.SensorReading.TrueHeading : 360 + e.SensorReading.TrueHeading;
-                // The manual offset can push the value outside 0–360. Such values are stored, but
-                // the code below never draws them.
+                // The manual offset can push the value outside 0–360, so it is wrapped back the
+                // same way, e.g. 365 becomes 5.
                 heading += settings.ManualAurracy;
+                heading %= 360;
+                heading = heading > 0 ? heading : 360 + heading;
                 //角度差过小，忽略不计
                 if (Math.Abs(heading - TrueHeading) < 3d)
                 {
@@ -333,7 +335,7 @@ namespace EzCompass
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message);
+                Dispatcher.BeginInvoke(() => MessageBox.Show(ex.Message));
             }
         }
 
@@ -363,9 +365,9 @@ namespace EzCompass
  
 
 
-            // Tapping toggles the compass. With a running, valid compass it stops; otherwise the
+            // Tapping toggles the compass. With a started compass it stops; otherwise the
             // compass is created on first use and started.
-            if (compass != null && compass.IsDataValid)
+            if (compass != null && IsStarted)
             {
                 try
                 {

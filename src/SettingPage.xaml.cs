@@ -70,10 +70,8 @@ namespace EzCompass
                     {
                         //隐藏标定界面
                         VisualStateManager.GoToState(this, "Hide", true);
-                        //关闭指南针，回收数据
-                        StopCompassAndDispose();
                         // The calibrate button is enabled only when the last reading reports a
-                        // non-zero HeadingAccuracy.
+                        // non-zero HeadingAccuracy; it is read before the sensor is disposed.
                         if (compass.CurrentValue.HeadingAccuracy == 0)
                         {
                             ((ApplicationBarIconButton)ApplicationBar.Buttons[0]).IsEnabled = false;
@@ -82,6 +80,8 @@ namespace EzCompass
                         {
                             ((ApplicationBarIconButton)ApplicationBar.Buttons[0]).IsEnabled = true;
                         }
+                        //关闭指南针，回收数据
+                        StopCompassAndDispose();
                     }
                 }
             }
@@ -241,7 +241,8 @@ namespace EzCompass
 
         private void ApplicationBarIconButton_Click(object sender, EventArgs e)
         {
-            // Build a fresh instance, because hiding the panel disposes the previous one.
+            // Release the previous instance, if any, and build a fresh one; hiding the panel disposes it.
+            StopCompassAndDispose();
             InitiateCompass();
             //开启标定界面
             IsCalibrationPanelShow = true;
@@ -312,11 +313,14 @@ namespace EzCompass
                 }
                 else
                 {
-                    // Release the sensor before leaving. compass is null afterwards, and
-                    // StartCompass checks for that.
-                    compass.Stop();
-                    compass.Dispose();
-                    compass = null;
+                    // Release the sensor before leaving, unless closing the calibration panel already
+                    // did. compass is null afterwards, and StartCompass checks for that.
+                    if (compass != null)
+                    {
+                        compass.Stop();
+                        compass.Dispose();
+                        compass = null;
+                    }
                     e.Cancel = false;
                 }
             }
@@ -379,6 +383,7 @@ namespace EzCompass
                 catch
                 {
                 }
+                compass = null;
             }
         }
         #region 手动调节指南针

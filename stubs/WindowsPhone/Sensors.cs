@@ -1,5 +1,6 @@
 // Stand-in for the Windows Phone platform: the compass sensor. Readings and calibration requests come from
-// the phone (WindowsPhone.Phone) and go to every started compass.
+// the phone (WindowsPhone.Emulator) and go to every started compass. A disposed compass throws when used, as the
+// phone's sensor does.
 using System;
 using Microsoft.Xna.Framework;
 using WindowsPhone;
@@ -8,7 +9,8 @@ namespace Microsoft.Devices.Sensors
 {
     public sealed class Compass : IDisposable
     {
-        bool hasReading;
+        bool hasReading, disposed;
+        CompassReading currentValue;
 
         public static bool IsSupported { get; internal set; } = true;
 
@@ -17,7 +19,14 @@ namespace Microsoft.Devices.Sensors
         /// <summary>
         /// The last reading, kept after the compass stops.
         /// </summary>
-        public CompassReading CurrentValue { get; private set; }
+        public CompassReading CurrentValue
+        {
+            get
+            {
+                ObjectDisposedException.ThrowIf(disposed, this);
+                return currentValue;
+            }
+        }
 
         /// <summary>
         /// True only while started and after a reading has arrived since.
@@ -32,6 +41,7 @@ namespace Microsoft.Devices.Sensors
 
         public void Start()
         {
+            ObjectDisposedException.ThrowIf(disposed, this);
             if (!Emulator.Current.Compasses.Contains(this))
             {
                 hasReading = false;
@@ -41,17 +51,22 @@ namespace Microsoft.Devices.Sensors
 
         public void Stop()
         {
+            ObjectDisposedException.ThrowIf(disposed, this);
             Emulator.Current.Compasses.Remove(this);
         }
 
         public void Dispose()
         {
-            Stop();
+            if (!disposed)
+            {
+                Stop();
+                disposed = true;
+            }
         }
 
         internal void OnReading(CompassReading reading)
         {
-            CurrentValue = reading;
+            currentValue = reading;
             hasReading = true;
             if (CurrentValueChanged != null)
             {

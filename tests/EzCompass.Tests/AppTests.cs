@@ -78,6 +78,7 @@ namespace EzCompass.Tests
         [Fact]
         public void TapOnTheBallStartsAndPauses()
         {
+            Assert.Contains("VisualStateGroup: Pause", Run("tap ellipse", "tap ellipse", "show"));
             Assert.Contains("VisualStateGroup: Start", Run("tap ellipse", "compass 90 5", "show"));
             string paused = Run("tap ellipse", "compass 180 5", "show");
             Assert.Contains("VisualStateGroup: Pause", paused);
@@ -107,6 +108,9 @@ namespace EzCompass.Tests
             shown = Run("back", "tap ellipse", "compass 100 5", "show");
             Assert.Contains("\"110.0° E-东\"", shown);
             Assert.Contains("Duration 200 ms", shown);
+            shown = Run("compass 355 5", "show");
+            Assert.Contains("\"5.0° N-北\"", shown);
+            Assert.Contains("From -110 To -5", shown);
         }
 
         [Fact]
@@ -126,6 +130,7 @@ namespace EzCompass.Tests
             Assert.Contains("page /SettingPage.xaml", shown);
             Assert.Contains("calibrationStackPanel: Opacity 0", shown);
             Assert.Contains("appbar 0: \"校准\" disabled", shown);
+            Assert.Equal("page /MainPage.xaml" + Environment.NewLine, Run("back"));
         }
 
         [Fact]
