@@ -33,7 +33,7 @@ namespace EzCompass
         /// <summary>
         /// Backing field for IsCalibrationPanelShow.
         /// </summary>
-        bool _isCalibrarionShow;
+        bool _isCalibrationPanelShow;
 
         /// <summary>
         /// 标定界面是否显示
@@ -42,15 +42,15 @@ namespace EzCompass
         {
             get
             {
-                return _isCalibrarionShow;
+                return _isCalibrationPanelShow;
             }
             // Acts only on a real change, so setting the same value twice never restarts the
             // sensor or the animation.
             set
             {
-                if (value != _isCalibrarionShow)
+                if (value != _isCalibrationPanelShow)
                 {
-                    _isCalibrarionShow = value;
+                    _isCalibrationPanelShow = value;
 
                     //如果是显示
                     if (value == true)
