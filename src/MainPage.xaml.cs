@@ -24,7 +24,7 @@ namespace EzCompass
         #region 计时器
         // Timeline for indicating current reading
         private DispatcherTimer timer;//计时器
-        private DispatcherTimer timer1;
+        private DispatcherTimer helpTimer;
         #endregion
 
         #region 属性、字段、构造函数
@@ -158,26 +158,26 @@ namespace EzCompass
                 // First-run help: it is shown 1 s after start and hidden 4 s later.
                 if (settings.IsHelpWillShow == true)
                 {
-                    timer1 = new DispatcherTimer();
-                    timer1.Interval = TimeSpan.FromSeconds(1);
-                    timer1.Tick += new EventHandler(timer1_Tick);
-                    timer1.Start();
+                    helpTimer = new DispatcherTimer();
+                    helpTimer.Interval = TimeSpan.FromSeconds(1);
+                    helpTimer.Tick += new EventHandler(helpTimer_Tick);
+                    helpTimer.Start();
                 }
             }
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void helpTimer_Tick(object sender, EventArgs e)
         {
             if (IsHelpPanelShow == false)
             {
                 IsHelpPanelShow = true;
                 // The next tick hides the panel and stops the timer.
-                timer1.Interval = TimeSpan.FromSeconds(4);
+                helpTimer.Interval = TimeSpan.FromSeconds(4);
             }
             else
             {
                 IsHelpPanelShow = false;
-                timer1.Stop();
+                helpTimer.Stop();
             }
         }
 
@@ -409,9 +409,9 @@ namespace EzCompass
         private void LayoutRoot_Tap(object sender, System.Windows.Input.GestureEventArgs e)
         {
             IsHelpPanelShow = false;
-            if (timer1 != null)
+            if (helpTimer != null)
             {
-                timer1.Stop();
+                helpTimer.Stop();
             }
         }
 

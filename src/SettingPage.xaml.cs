@@ -19,11 +19,11 @@ namespace EzCompass
         #region 属性、字段、构造函数
 
         /// <summary>
-        /// The Tick handler does nothing and this timer is never started. timer2 runs the start-up
-        /// warm-up of the sensor.
+        /// The Tick handler does nothing and this timer is never started. warmUpTimer runs the
+        /// start-up warm-up of the sensor.
         /// </summary>
         private DispatcherTimer timer;//计时器
-        private DispatcherTimer timer2;
+        private DispatcherTimer warmUpTimer;
         private Compass compass;//指南针类
         double headingAccuracy;
 
@@ -98,14 +98,14 @@ namespace EzCompass
             ((ApplicationBarIconButton)(ApplicationBar.Buttons[0])).Text = StringLibrary.appbartxt_Calibrate;
 
             // LoadSettings must run first so the text boxes bind to the stored object. Both timers
-            // and the compass must exist before timer2 starts.
+            // and the compass must exist before warmUpTimer starts.
             LoadSettings();
             InitiateTimer();
             InitiateCompass();
 
             // Warm-up: the first tick, 200 ms later, starts the compass. The next tick, 500 ms
             // after that, stops it again unless the calibration panel is open.
-            timer2.Start();
+            warmUpTimer.Start();
             _load = true;
         }
         #endregion
@@ -191,18 +191,18 @@ namespace EzCompass
             timer.Interval = TimeSpan.FromMilliseconds(30);
             timer.Tick += new EventHandler(timer_Tick);
 
-            timer2 = new DispatcherTimer();
-            timer2.Interval = TimeSpan.FromMilliseconds(200);
-            timer2.Tick += new EventHandler(timer2_Tick);
+            warmUpTimer = new DispatcherTimer();
+            warmUpTimer.Interval = TimeSpan.FromMilliseconds(200);
+            warmUpTimer.Tick += new EventHandler(warmUpTimer_Tick);
         }
 
-        void timer2_Tick(object sender, EventArgs e)
+        void warmUpTimer_Tick(object sender, EventArgs e)
         {
             // The interval doubles as the state: anything but 500 ms means this is the first tick.
-            if (timer2.Interval != TimeSpan.FromMilliseconds(500))
+            if (warmUpTimer.Interval != TimeSpan.FromMilliseconds(500))
             {
                 compass.Start();
-                timer2.Interval = TimeSpan.FromMilliseconds(500);
+                warmUpTimer.Interval = TimeSpan.FromMilliseconds(500);
             }
             else
             {
@@ -210,7 +210,7 @@ namespace EzCompass
                 {
                     compass.Stop();
                 }
-                timer2.Stop();
+                warmUpTimer.Stop();
             }
         }
 
